@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// Posts a score to the leaderboard server at url, then raises RequestSuccess with the answer or
-/// RequestError with the error.
+/// RequestError with the error. A new request drops the answer of one still pending.
 /// </summary>
 public class BRequest : MonoBehaviour
 {
@@ -20,6 +20,7 @@ public class BRequest : MonoBehaviour
 		form.AddField("score", score.ToString());
 		form.AddField("game", gamename);
 		form.AddField("mode", mode);
+		this.StopAllCoroutines();
 		this.StartCoroutine(this.Send(new WWW(this.url, form)));
 	}
 

@@ -246,6 +246,6 @@ public class LeaderBoard : MonoBehaviour, PKButton.IPKButtonListener
 
     private string RandomString(int length)
     {
-        return new string (Enumerable.Repeat("ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789",length).Select(s => s[Random.Range(1, s.Length)]).ToArray ());
+        return new string (Enumerable.Repeat("ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789",length).Select(s => s[Random.Range(0, s.Length)]).ToArray ());
     }
 }

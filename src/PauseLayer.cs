@@ -53,6 +53,7 @@ public class PauseLayer : MonoBehaviour, PKButton.IPKButtonListener
 		this.bgObject.GetComponent<SpriteRenderer> ().sprite = this.bgSprites [cBGIndex];
 		this.tickAudio.GetComponent<SpriteRenderer> ().sprite = this.tickSprites[cBGIndex];
 		this.tickLight.GetComponent<SpriteRenderer> ().sprite = this.tickSprites[cBGIndex];
+		this.tickLight.SetActive (cBGIndex == 1);
 		// The music tick is visible only while music is enabled.
 		this.tickAudio.SetActive (SoundManager.MusicEnabled);
     }

@@ -112,6 +112,8 @@ public class MonoBehaviour : Component
 		if (routine.MoveNext())
 			Engine.coroutines.Add((this, routine));
 	}
+
+	public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
 }
 
 public class Transform : Component

@@ -185,6 +185,9 @@ public class GameTests
 		Program.Run();
 		Assert.Equal(("classicOff", "bombOn"), (SpriteOf("ClassicTitle"), SpriteOf("BombTitle")));
 		Assert.Equal(new[] { "1 Ann 0", "1 Ann 0 red" }, new[] { Row(0), Row(1) });
+		Program.Input("ClassicTab");
+		Tap("BombTab");
+		Assert.Equal((0, "1 Ann 0"), (Data.GetData("1010BlockLegendBomb"), Row(0)));
 	}
 
 	private void View(string install, string name, int classic)
