@@ -39,7 +39,7 @@ public class LeaderBoard : MonoBehaviour, PKButton.IPKButtonListener
     public GameObject loading;
 
 	public static LeaderBoard make() {
-		GameObject prefab = Instantiate (Resources.Load<GameObject> ("LeaderBoard")) as GameObject;
+		GameObject prefab = Instantiate (Resources.Load<GameObject> ("LeaderBoard"));
 		return prefab.GetComponent<LeaderBoard> ();
 	}
 

@@ -21,7 +21,7 @@ public class Notice : MonoBehaviour, PKButton.IPKButtonListener
 
 	public static Notice make()
 	{
-		GameObject prefab = Instantiate(Resources.Load<GameObject>("Notice")) as GameObject;
+		GameObject prefab = Instantiate(Resources.Load<GameObject>("Notice"));
 		return prefab.GetComponent<Notice>();
 	}
 

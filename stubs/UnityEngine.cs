@@ -44,7 +44,7 @@ public class Object
 	public string name { get; set; }
 
 	/// <summary>Hands back what Resources.Load built, without cloning.</summary>
-	public static Object Instantiate(Object original) => original;
+	public static T Instantiate<T>(T original) where T : Object => original;
 
 	/// <summary>Destroys a GameObject with its children.</summary>
 	public static void Destroy(Object obj)
