@@ -110,10 +110,9 @@ public class MainMenu : MonoBehaviour, PKButton.IPKButtonListener
 				}
 				break;
 			case 3: // light button
-				int ct = Data.GetData ("1010BlockLegendSkin");
 				// The theme only toggles while skin 0 is selected. Other skins keep the background
 				// that SetNightBG forced.
-				if (ct == 0) {
+				if (Data.GetData ("1010BlockLegendSkin") == 0) {
 					int ccolor = Data.GetData("1010BlockLegendLight");
 					if (ccolor == 0)
 						ccolor = 1;

@@ -100,9 +100,8 @@ public class PauseLayer : MonoBehaviour, PKButton.IPKButtonListener
 			this.tickAudio.SetActive (SoundManager.MusicEnabled);
 			break;
 		case 5://change light button
-			int ct = Data.GetData ("1010BlockLegendSkin");
 			// As in the main menu, the light value toggles only under skin 0.
-			if (ct == 0) {
+			if (Data.GetData ("1010BlockLegendSkin") == 0) {
 				int cBGIndex = Data.GetData ("1010BlockLegendLight");
 				if (cBGIndex == 0)
 					cBGIndex = 1;
